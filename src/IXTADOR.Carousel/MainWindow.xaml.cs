@@ -1,7 +1,6 @@
 using CefSharp;
 using CefSharp.Wpf;
 using CefSharp.Handler;
-using CefSharp.SchemeHandler;
 
 using IXTADOR.Carousel.Models;
 using IXTADOR.Carousel.Models.Configuration;
