@@ -28,6 +28,8 @@ namespace IXTADOR.Carousel.Tests
         [Theory]
         [InlineData("https://192.168.168.10/TD/web/dashboard.php", true)]
         [InlineData("https://pro.benzinga.com/dashboard/", false)]
+        [InlineData("https://pro.benzinga.com/login?next=https://192.168.1.1/", false)]
+        [InlineData("https://192.168.example.com/", false)]
         public async Task CertificateErrorIsAcceptedOnlyOnLocalNetwork(string requestUrl, bool allowed)
         {
             var handler = new WebItem.ExampleRequestHandler();

@@ -69,7 +69,8 @@ namespace IXTADOR.Carousel.Models
                     {
                         using (callback)
                         {
-                            if (requestUrl.ToLower().Contains("192.168."))
+                            var requestUri = new Uri(requestUrl);
+                            if (requestUri.HostNameType == UriHostNameType.IPv4 && requestUri.Host.StartsWith("192.168."))
                                 callback.Continue(true);
                             else
                                 callback.Continue(false);
