@@ -85,9 +85,9 @@ namespace IXTADOR.Carousel
         {
             if (e.Key == Key.Escape)
             {
-                if (sender is MainWindow)
+                if (sender is MainWindow window)
                 {
-                    ((MainWindow)sender).Close();
+                    window.Close();
                 }
             }
         }

@@ -42,9 +42,8 @@ namespace IXTADOR.Carousel.Models.Configuration
 
             foreach (var item in carouselItems)
             {
-                if (item is VideoItem)
+                if (item is VideoItem video)
                 {
-                    var video = (VideoItem)item;
                     this.Carousel.Add(new Item()
                     {
                         ItemType = "Video",
@@ -52,12 +51,10 @@ namespace IXTADOR.Carousel.Models.Configuration
                     });
                 }
 
-                if (item is WebItem)
+                if (item is WebItem web)
                 {
-                    if (item is BenzingaDashboardItem)
+                    if (web is BenzingaDashboardItem benzinga)
                     {
-                        var benzinga = (BenzingaDashboardItem)item;
-
                         this.Carousel.Add(new Item()
                         {
                             ItemType = "Benzinga",
@@ -66,8 +63,6 @@ namespace IXTADOR.Carousel.Models.Configuration
                     }
                     else
                     {
-                        var web = (WebItem)item;
-
                         this.Carousel.Add(new Item()
                         {
                             ItemType = "Web",
