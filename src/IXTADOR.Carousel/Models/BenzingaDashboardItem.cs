@@ -15,7 +15,7 @@ namespace IXTADOR.Carousel.Models
         private static string password = "YOUR_PASSWORD";
         private static int hoursBetweenLogin = 1;
 
-        private static DateTime lastLoginAttempt = DateTime.Now.AddHours(-1);
+        private static DateTime lastLoginAttempt = DateTime.Now.AddHours(-hoursBetweenLogin);
 
         public enum CurrentStates
         {
@@ -88,7 +88,7 @@ namespace IXTADOR.Carousel.Models
 
         public async void AutoLogin()
         {
-            if (lastLoginAttempt <= DateTime.Now.AddHours(0 - hoursBetweenLogin))
+            if (lastLoginAttempt <= DateTime.Now.AddHours(-hoursBetweenLogin))
             {
                 if (this._browser.Address.Contains("/login"))
                 {
