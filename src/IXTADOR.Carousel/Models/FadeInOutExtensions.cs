@@ -17,16 +17,16 @@ namespace IXTADOR.Carousel.Models
 
         private static void Fade(FrameworkElement element, double fadeTime = 2d, int toOpacity = 1)
         {
-            var fadeInAnimation = new DoubleAnimation
+            var fadeAnimation = new DoubleAnimation
             {
                 To = toOpacity,
                 BeginTime = System.TimeSpan.FromSeconds(0),
                 Duration = System.TimeSpan.FromSeconds(fadeTime),
                 FillBehavior = System.Windows.Media.Animation.FillBehavior.Stop
             };
-            fadeInAnimation.Completed += (s, a) => element.Opacity = toOpacity;
+            fadeAnimation.Completed += (s, a) => element.Opacity = toOpacity;
 
-            element.BeginAnimation(FrameworkElement.OpacityProperty, fadeInAnimation);
+            element.BeginAnimation(FrameworkElement.OpacityProperty, fadeAnimation);
         }
     }
 }
